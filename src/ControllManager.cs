@@ -79,8 +79,9 @@ public class ControllManager : MonoBehaviour
                 // attackDirection is kept across presses, so a later tap fires along the last drag
                 // direction.
                 attackDirection = direction;
-                // Atan2 gives -180 to 180 degrees. Example: a drag of (1, 1) gives 45 degrees,
-                // which falls in the band that sets 2.
+                // Atan2 gives -180 to 180 degrees; a drag straight left can come out a hair over
+                // 180, so the left band is open at both ends. Example: a drag of (1, 1) gives 45
+                // degrees, which falls in the band that sets 2.
                 directionAngle = Mathf.Atan2(dragWorldPos.y - clickStartWorldPos.y, dragWorldPos.x - clickStartWorldPos.x) * Mathf.Rad2Deg; //두 지점의 기울기를 각도로
                 if (-45f <= directionAngle && directionAngle < 45f) //오른쪽
                 {
@@ -90,7 +91,7 @@ public class ControllManager : MonoBehaviour
                 {
                     player.GetComponent<Animator>().SetInteger("Player", 2);
                 }
-                else if (135f <= directionAngle && directionAngle < 180f || -180f <= directionAngle && directionAngle < -135f) //왼쪽
+                else if (135f <= directionAngle || directionAngle < -135f) //왼쪽
                 {
                     player.GetComponent<Animator>().SetInteger("Player", 3);
                 }
