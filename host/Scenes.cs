@@ -1,4 +1,5 @@
 // The two scenes as the engine's loader would build them from the project's classes, and their text views.
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
@@ -134,14 +135,14 @@ public static class Scenes
             + (manager.destination.GetComponent<MeshRenderer>().enabled ? " shown" : " hidden"));
         view.AppendLine("hp " + Host.Get<float>(manager, "hp") + " enemy hp " + Host.Get<float>(manager, "enemyHp") + " turn "
             + (Host.Get<bool>(manager, "attackFlag") ? "player" : Host.Get<bool>(manager, "enemyAttackFlag") ? "enemy" : "none"));
-        foreach (string gauge in Gauges) view.Append(gauge + " " + Host.Get<GameObject>(manager, gauge).GetComponent<Image>().fillAmount.ToString("0.00") + " ");
+        foreach (string gauge in Gauges) view.Append(gauge + " " + Host.Get<GameObject>(manager, gauge).GetComponent<Image>().fillAmount.ToString("0.00", CultureInfo.InvariantCulture) + " ");
         return view.AppendLine().ToString();
     }
 
     static string Position(GameObject o)
     {
         Vector3 p = o.transform.position;
-        return "(" + p.x.ToString("0.00") + ", " + p.y.ToString("0.00") + ", " + p.z.ToString("0.00") + ")";
+        return string.Format(CultureInfo.InvariantCulture, "({0:0.00}, {1:0.00}, {2:0.00})", p.x, p.y, p.z);
     }
 
     // A template that stands outside the scene: it never runs and is never found.

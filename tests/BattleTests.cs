@@ -30,6 +30,14 @@ public class BattleTests
         Assert.Equal(turn, Turn);
     }
 
+    static KingdomHeartsManager PlayersTurn()
+    {
+        Host.Start("KingdomHearts", 1);
+        WalkIntoBattle();
+        WaitForTurn("player");
+        return Manager;
+    }
+
     [Fact]
     public void K1_ClickWalksThePlayerToThePulsingMarker()
     {
@@ -79,10 +87,7 @@ public class BattleTests
     [Fact]
     public void K3_EachClickLungesAndHandsTheTurnOver()
     {
-        Host.Start("KingdomHearts", 1);
-        KingdomHeartsManager manager = Manager;
-        WalkIntoBattle();
-        WaitForTurn("player");
+        KingdomHeartsManager manager = PlayersTurn();
         Vector3 player = manager.player.transform.position, enemy = manager.enemy.transform.position;
         Click(new Vector3(0, 0, 0));
         Frames(8);
@@ -135,10 +140,7 @@ public class BattleTests
     [Fact]
     public void K5_TheBeatenEnemyFadesAndStandsAgainAtFullHp()
     {
-        Host.Start("KingdomHearts", 1);
-        KingdomHeartsManager manager = Manager;
-        WalkIntoBattle();
-        WaitForTurn("player");
+        KingdomHeartsManager manager = PlayersTurn();
         Host.Set(manager, "enemyHp", 10f);
         Click(new Vector3(0, 0, 0));
         for (int i = 0; i < 60 && Hp("enemyHp") > 0; i++) Frames(1);
@@ -160,10 +162,7 @@ public class BattleTests
     [Fact]
     public void K6_TheBeatenPlayerFadesAndTheSceneLoadsAnew()
     {
-        Host.Start("KingdomHearts", 1);
-        KingdomHeartsManager manager = Manager;
-        WalkIntoBattle();
-        WaitForTurn("player");
+        KingdomHeartsManager manager = PlayersTurn();
         Click(new Vector3(0, 0, 0));
         WaitForTurn("enemy");
         Host.Set(manager, "hp", 10f);

@@ -202,7 +202,13 @@ public class DungeonTests
         float distance = Vector3.Distance(enemy.transform.position, Player.transform.position);
         Host.Command("wait 1");
         Assert.Equal(distance - 0.75f, Vector3.Distance(enemy.transform.position, Player.transform.position), 0.02f);
-        while (!GameInfoManager.isDamaged) Frames(1);
+        int enemies = 0;
+        while (!GameInfoManager.isDamaged)
+        {
+            enemies = Tagged("Enemy").Length;
+            Frames(1);
+        }
+        Assert.True(enemies >= 2);
         Assert.Empty(Tagged("Enemy"));
         Assert.Equal(900f, Host.Get<float>(Info, "hp"));
     }

@@ -22,7 +22,7 @@ namespace UnityEngine
     // Orthographic, on a 1280 by 720 screen with (0, 0) bottom left.
     public class Camera : Component
     {
-        public const float width = 1280, height = 720;
+        const float width = 1280, height = 720;
         public float orthographicSize = 5;
 
         public static Camera main

@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         public static readonly List<GameObject> objects = new List<GameObject>();
         public static readonly Dictionary<string, System.Action> scenes = new Dictionary<string, System.Action>();
-        public static double time;
+        internal static double time;
         internal static string sceneToLoad;
         static readonly List<(IEnumerator routine, double resume)> coroutines = new List<(IEnumerator, double)>();
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
