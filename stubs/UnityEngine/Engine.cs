@@ -62,12 +62,8 @@ namespace UnityEngine
             }
         }
 
-        internal static void StartCoroutine(IEnumerator routine)
-        {
-            Run(routine);
-        }
-
-        static void Run(IEnumerator routine)
+        // Runs a coroutine to its next yield; it resumes in the first frame after the wait.
+        internal static void Run(IEnumerator routine)
         {
             if (!routine.MoveNext()) return;
             double wait = routine.Current is WaitForSeconds w ? w.seconds : 0;
