@@ -127,7 +127,9 @@ public class KingdomHeartsManager : MonoBehaviour {
 			}
 		}
 		if (moveFlag) {
-			player.transform.position += direction.normalized * Time.deltaTime * 15;
+			// A step goes no farther than the clicked point, so a long frame cannot carry the player
+			// past the arrival check below.
+			player.transform.position += direction.normalized * Mathf.Min (Time.deltaTime * 15, Vector3.Distance (clickWorldPos, player.transform.position));
 			// Coming within 3 units of the enemy ends the walk and locks out clicks until the
 			// enemy is beaten.
 			if (Vector3.Distance (enemy.transform.position, player.transform.position) <= 3) {

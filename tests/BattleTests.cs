@@ -63,6 +63,12 @@ public class BattleTests
         Assert.InRange(scales.FindIndex(1, s => s < 0.1f), 13, 15);
         Assert.Equal(new Vector3(-3, 0, 0), manager.player.transform.position);
         Assert.False(marker.enabled);
+
+        // Frames of 50 ms make steps of 0.75, longer than the arrival window; the walk still ends.
+        Click(new Vector3(0, 0, 0));
+        for (int i = 0; i < 20; i++) Engine.Step(0.05f);
+        Assert.InRange(manager.player.transform.position.x, -0.01f, 0.01f);
+        Assert.False(marker.enabled);
     }
 
     [Fact]

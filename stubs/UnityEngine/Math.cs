@@ -97,6 +97,7 @@ namespace UnityEngine
         public static float Atan2(float y, float x) { return (float)System.Math.Atan2(y, x); }
         public static float Clamp01(float f) { return f < 0 ? 0 : f > 1 ? 1 : f; }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+        public static float Min(float a, float b) { return a < b ? a : b; }
     }
 
     public static class Random
