@@ -404,8 +404,8 @@ public class DungeonGenerator : MonoBehaviour
     {
         //다리 놓이는 위치 랜덤 설정을 위한 리스트
         List<int> listBottomUpperLeft = new List<int>(); //모든 땅타일에 해당
-        List<int> listUpperLeftToRight = new List<int>(); //모든 땅타일에 해당
-        List<int> listUpperLeftToRight2 = new List<int>();
+        List<int> listBottomUpperRight = new List<int>(); //모든 땅타일에 해당
+        List<int> listUpperLeftToRight = new List<int>();
 
         // Intersect yields distinct shared values in landBottomX order, which is ascending because
         // columns were added left to right.
@@ -415,12 +415,12 @@ public class DungeonGenerator : MonoBehaviour
         // These are columns shared by the bottom land and the upper-right land. The list stays
         // empty in type 2, so no second bridge is placed.
         var ListBottomToRight = from common2 in landBottomX.Intersect(landUpperRightX) select common2;
-        listUpperLeftToRight = ListBottomToRight.ToList();
+        listBottomUpperRight = ListBottomToRight.ToList();
 
         // These are rows shared by the two upper lands, used for the horizontal bridge between
         // them; empty in type 2.
-        var ListLeftToright = from common3 in landUpperLeftY.Intersect(landUpperRightY) select common3;
-        listUpperLeftToRight2 = ListLeftToright.ToList();
+        var ListLeftToRight = from common3 in landUpperLeftY.Intersect(landUpperRightY) select common3;
+        listUpperLeftToRight = ListLeftToRight.ToList();
 
         // The pick runs from the first shared column up to, but not including, the last. A single
         // shared column returns that column.
@@ -437,23 +437,22 @@ public class DungeonGenerator : MonoBehaviour
                 Instantiate(floor_bridge, new Vector3(0 - 0.5f + RanBridgeLandX, 0 - 0.5f + y, 0), Quaternion.identity);
             }
         }
+        if (listBottomUpperRight.Count != 0)
+        {
+            int RanBridgeLandX = Random.Range(listBottomUpperRight[0], listBottomUpperRight[listBottomUpperRight.Count - 1]);
+
+            for (int y = bridgeStartY2; y <= bridgeGoalY2; y++)
+            {
+                Instantiate(floor_bridge, new Vector3(0 - 0.5f + RanBridgeLandX, 0 - 0.5f + y, 0), Quaternion.identity);
+            }
+        }
         if (listUpperLeftToRight.Count != 0)
         {
             int RanBridgeLandY = Random.Range(listUpperLeftToRight[0], listUpperLeftToRight[listUpperLeftToRight.Count - 1]);
 
-            for (int y = bridgeStartY2; y <= bridgeGoalY2; y++)
+            for (int x = bridgeStartX1; x <= bridgeGoalX1; x++)
             {
-                Instantiate(floor_bridge, new Vector3(0 - 0.5f + RanBridgeLandY, 0 - 0.5f + y, 0), Quaternion.identity);
-            }
-        }
-        if (listUpperLeftToRight2.Count != 0)
-        {
-            int RanBridgeLandX = Random.Range(listUpperLeftToRight2[0], listUpperLeftToRight2[listUpperLeftToRight2.Count - 1]);
-
-            for (int y = bridgeStartX1; y <= bridgeGoalX1; y++)
-            {
-                // Here the loop variable y is a column and RanBridgeLandX is a row.
-                Instantiate(floor_bridge, new Vector3(0 - 0.5f + y, 0 - 0.5f + RanBridgeLandX, 0), Quaternion.identity);
+                Instantiate(floor_bridge, new Vector3(0 - 0.5f + x, 0 - 0.5f + RanBridgeLandY, 0), Quaternion.identity);
             }
         }
         Hole();
