@@ -163,7 +163,7 @@ public class DungeonGenerator : MonoBehaviour
                     }
                     else if (y == ranY + heightOfTIle - 1)
                     {
-                        Instantiate(floor_Land8, new Vector3(0 - 0.5f + x, 0 - 0.5f + y, 0), Quaternion.identity); ;
+                        Instantiate(floor_Land8, new Vector3(0 - 0.5f + x, 0 - 0.5f + y, 0), Quaternion.identity);
                     }
                 }
             }
@@ -403,24 +403,17 @@ public class DungeonGenerator : MonoBehaviour
     private void Bridge()
     {
         //다리 놓이는 위치 랜덤 설정을 위한 리스트
-        List<int> listBottomUpperLeft = new List<int>(); //모든 땅타일에 해당
-        List<int> listBottomUpperRight = new List<int>(); //모든 땅타일에 해당
-        List<int> listUpperLeftToRight = new List<int>();
-
         // Intersect yields distinct shared values in landBottomX order, which is ascending because
         // columns were added left to right.
-        var ListBottomToLeft = from common1 in landBottomX.Intersect(landUpperLeftX) select common1; //intersect로 공통된 값 얻어와서 리스트로 만들어줌
-        listBottomUpperLeft = ListBottomToLeft.ToList();
+        List<int> listBottomUpperLeft = landBottomX.Intersect(landUpperLeftX).ToList(); //intersect로 공통된 값 얻어와서 리스트로 만들어줌
 
         // These are columns shared by the bottom land and the upper-right land. The list stays
         // empty in type 2, so no second bridge is placed.
-        var ListBottomToRight = from common2 in landBottomX.Intersect(landUpperRightX) select common2;
-        listBottomUpperRight = ListBottomToRight.ToList();
+        List<int> listBottomUpperRight = landBottomX.Intersect(landUpperRightX).ToList();
 
         // These are rows shared by the two upper lands, used for the horizontal bridge between
         // them; empty in type 2.
-        var ListLeftToRight = from common3 in landUpperLeftY.Intersect(landUpperRightY) select common3;
-        listUpperLeftToRight = ListLeftToRight.ToList();
+        List<int> listUpperLeftToRight = landUpperLeftY.Intersect(landUpperRightY).ToList();
 
         // The pick runs from the first shared column up to, but not including, the last. A single
         // shared column returns that column.

@@ -94,7 +94,7 @@ public class KingdomHeartsManager : MonoBehaviour {
 		if (destinationScale > 1.2f) {
 			destinationScale = 0;
 		}
-		destination.GetComponent<Transform> ().localScale = new Vector3 (destinationScale, 0.1f, destinationScale);
+		destination.transform.localScale = new Vector3 (destinationScale, 0.1f, destinationScale);
 		if (Input.GetMouseButtonUp (0)) {
 			if (moveStandBy) {
 				clickPos = Input.mousePosition;
